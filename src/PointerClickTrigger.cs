@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Forwards pointer clicks to a serialized event, used to play the click sound on the sound toggle.
+/// </summary>
+public class PointerClickTrigger : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
+{
+    public EventTrigger.TriggerEvent onPointerClick;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        onPointerClick.Invoke(eventData as BaseEventData);
+    }
+}
