@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.iOS;
 
 
 public class GameLocalNotification : MonoBehaviour {
@@ -23,6 +24,8 @@ public class GameLocalNotification : MonoBehaviour {
 	}
 
 	void CleanNotification(){
+		NotificationServices.ClearLocalNotifications();
+		NotificationServices.CancelAllLocalNotifications();
 	}
 	
 	public static void NotificationMessage (string message, int hour, bool isRepeatDay)
@@ -38,6 +41,13 @@ public class GameLocalNotification : MonoBehaviour {
 	public static void NotificationMessage (string message, DateTime newDate, bool isRepeatDay)
 	{
 		if (newDate > DateTime.Now) {
+			LocalNotification notification = new LocalNotification();
+			notification.alertBody = message;
+			notification.fireDate = newDate;
+			if (isRepeatDay) {
+				notification.repeatInterval = CalendarUnit.Day;
+			}
+			NotificationServices.ScheduleLocalNotification(notification);
 		}
 	}
 }

@@ -183,6 +183,8 @@ public class InGameUI : BaseUI
 
     public override void ShowUI(params object[] param)
     {
+        // Energy is reset in both modes: with none left, a Zen clap could not kill.
+        m_energyModel.Reset();
         if (GameContext.gameMode == EGameMode.MODE_ZEN)
         {
             m_AngleSlot.gameObject.SetActive(false);
@@ -190,7 +192,6 @@ public class InGameUI : BaseUI
         else
         {
             m_AngleSlot.gameObject.SetActive(true);
-            m_energyModel.Reset();
         }
         base.gameObject.SetActive(true);
     }
