@@ -66,7 +66,7 @@ public static class GameScene
             "GameOver", "EnterFever", "FeverBackgroundMusic", "OpenFreeGift", "FreeGiftGoldSpray", "ThemeUnlock" };
         foreach (var clip in clips)
         {
-            Set(sound, "m_" + clip, Clip(clip, clip == "FeverBackgroundMusic" ? 30f : 0.5f));
+            Set(sound, "m_" + clip, Clip(clip, clip == "FeverBackgroundMusic" ? 30f : 1f));
         }
         Set(sound, "m_MosquitoDead", new List<AudioClip> { Clip("MosquitoDead1", 0.3f), Clip("MosquitoDead2", 0.3f) });
     }
@@ -100,14 +100,14 @@ public static class GameScene
     {
         var hands = Engine.Prefab(Go("Hands" + id, null));
         var controller = hands.AddComponent<HandsContoller>();
-        Set(controller, "m_CloseTime", 0.2f);
+        Set(controller, "m_CloseTime", 0.15f);
         foreach (var side in new[] { "Left", "Right" })
         {
             var hand = Go(side + "Hand", hands.transform, new Vector3(side == "Left" ? -2f : 2f, -3.8f, 0), typeof(SpriteRenderer));
             hand.GetComponent<SpriteRenderer>().sprite = Sprite("hand_" + side.ToLower() + "_" + id);
             Set(controller, "m_" + side + "Hand", hand.transform);
-            Set(controller, "m_" + side + "HandTopPoint", Go("TopPoint", hand.transform, new Vector3(0, 1f, 0)).transform);
-            Set(controller, "m_" + side + "HandBottomPoint", Go("BottomPoint", hand.transform, new Vector3(0, -1f, 0)).transform);
+            Set(controller, "m_" + side + "HandTopPoint", Go("TopPoint", hand.transform, new Vector3(0, 1.5f, 0)).transform);
+            Set(controller, "m_" + side + "HandBottomPoint", Go("BottomPoint", hand.transform, new Vector3(0, -1.5f, 0)).transform);
         }
         return hands;
     }

@@ -164,7 +164,9 @@ public class Host
         var hands = SceneManager.Instance == null ? null : SceneManager.Instance.CurHand;
         if (hands != null && hands.activeInHierarchy)
         {
-            sb.AppendLine("hands " + GameContext.handsStatus + " " + Pixels(hands.transform.position) + " size " + hands.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
+            var c = hands.GetComponent<HandsContoller>();
+            sb.AppendLine("hands " + GameContext.handsStatus + ": left " + Pixels(c.LeftHandTopPoint.parent.position) + ", right " + Pixels(c.RightHandTopPoint.parent.position)
+                + ", size " + hands.transform.localScale.x.ToString("0.##", CultureInfo.InvariantCulture));
         }
         var sounds = Engine.Objects().SelectMany(go => go.GetComponentsInChildren<AudioSource>())
             .Where(s => s.isPlaying && s.clip != null && s.gameObject.activeInHierarchy).Select(s => s.clip.name).Distinct();

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game through example/'s scene, as the program does, in a fresh data folder, and keeps
+/// what it prints.
+/// </summary>
+public class Play : IDisposable
+{
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "mosquito-test-" + Guid.NewGuid().ToString("N"));
+    public readonly StringWriter Output = new StringWriter();
+    readonly TextWriter m_Console = Console.Out;
+    public Host Host;
+
+    public Play(string language = "en_US.UTF-8")
+    {
+        Environment.SetEnvironmentVariable("LC_ALL", null);
+        Environment.SetEnvironmentVariable("LANG", language);
+        UnityEngine.Advertisements.Advertisement.TestResult = UnityEngine.Advertisements.ShowResult.Finished;
+        UnityEngine.Advertisements.Advertisement.TestReady = true;
+        HEGspKit.AnswerPaidForTest(false);
+        UnityEngine.Random.InitState(1);
+        Console.SetOut(Output);
+        Host = new Host(DataPath);
+    }
+
+    /// <summary>Quits (which saves) and launches again on the same data.</summary>
+    public void Relaunch()
+    {
+        Engine.Quit();
+        Host = new Host(DataPath);
+    }
+
+    public void Run(params string[] commands)
+    {
+        foreach (var c in commands) Assert.True(Host.Run(c), c);
+    }
+
+    public string Show() { return Host.Show(); }
+
+    public GameObject Find(string name) { return Host.Find(name); }
+
+    public string Text(string name) { return Find(name).GetComponent<Text>().text; }
+
+    public bool Active(string name) { return Find(name) != null; }
+
+    public static int Kills { get { return LocalDataManager.Instance.GetTotalKillNum(); } }
+    public static float Energy { get { return UIManager.Instance.InGameUI.CurrentEnergy(); } }
+    public static float Score { get { return GameDataManager.Instance.Score; } }
+
+    public static GameObject[] Mosquitoes() { return GameObject.FindGameObjectsWithTag("Mosquito"); }
+
+    public static string Pixels(Vector3 world)
+    {
+        var s = Camera.main.WorldToScreenPoint(world);
+        return Math.Round(s.x) + " " + Math.Round(s.y);
+    }
+
+    /// <summary>Starts a round from the main menu and closes the first-game tutorial.</summary>
+    public void StartRound(string button = "BtnChallengeMode")
+    {
+        Run("click " + button, "wait 1");
+        if (Active("TutorialUI")) Run("tap 5 5", "wait 0.5");
+        Assert.True(GameContext.inGame);
+    }
+
+    /// <summary>Claps the first mosquito on screen until one dies (the kill counts when it is hit).</summary>
+    public void Kill()
+    {
+        for (int i = 0; i < 8; i++)
+        {
+            var target = Mosquitoes().Select(m => Camera.main.WorldToScreenPoint(m.transform.position))
+                .FirstOrDefault(s => s.x > 60 && s.x < 660 && s.y > 100 && s.y < 1200);
+            if (target == default(Vector3))
+            {
+                Run("wait 0.3");
+                continue;
+            }
+            int kills = Kills;
+            Run("tap " + Math.Round(target.x) + " " + Math.Round(target.y));
+            if (Kills > kills) return;
+        }
+        Assert.Fail("no kill");
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(m_Console);
+        Assert.Equal(0, Engine.ExceptionCount);
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+}
