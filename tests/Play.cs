@@ -62,6 +62,15 @@ public class Play : IDisposable
         return Math.Round(s.x) + " " + Math.Round(s.y);
     }
 
+    /// <summary>A player who has seen the three tutorials.</summary>
+    public void SkipTutorials()
+    {
+        LocalDataManager.Instance.SetPlayGameTimes(1);
+        LocalDataManager.Instance.SetEnterFeverTimes(1);
+        LocalDataManager.Instance.SetGeneratedProp(true);
+        Relaunch();
+    }
+
     /// <summary>Starts a round from the main menu and closes the first-game tutorial.</summary>
     public void StartRound(string button = "BtnChallengeMode")
     {
