@@ -78,10 +78,10 @@ public class Host
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>The active UI object of that name (or path "A/B"), the topmost when there are several.</summary>
+    /// <summary>The active object of that name (or path "A/B"), the topmost when there are several.</summary>
     public static GameObject Find(string name)
     {
-        return Engine.Objects().LastOrDefault(go => go.activeInHierarchy && go.transform is RectTransform && PathOf(go).EndsWith("/" + name));
+        return Engine.Objects().LastOrDefault(go => go.activeInHierarchy && PathOf(go).EndsWith("/" + name));
     }
 
     static string PathOf(GameObject go)

@@ -133,10 +133,10 @@ public class FormationMosquito : MonoBehaviour
 			}
 
 			//完美一次！！！ 所有蚊子全部一次性死亡
-			if (m_ChildCount == 0 && m_OnceKill && m_OneTimeKillAllGetScore > 0)
+			if (m_ChildCount == 0 && m_AllBeKilled && m_OnceKill && m_OneTimeKillAllGetScore > 0)
 			{
 
-				HESingleton<GameManager>.Instance.AddScore(this.m_OneTimeKillAllGetScore);
+				HESingleton<GameManager>.Instance.AddScore(this.m_OneTimeKillAllGetScore * effect);
 				HESingleton<PropGenerator>.Instance.ShowGetScoreTips(this.m_OneTimeKillAllGetScore * effect, pos);
 				HESingleton<SoundManager>.Instance.HitPerfect();
 

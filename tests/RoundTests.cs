@@ -94,4 +94,83 @@ public class RoundTests
         play.Run("tap " + Play.Pixels(king.transform.position));
         Assert.True(king == null);
     }
+
+    [Fact]
+    public void TheFirstRoundAndTheFirstPowerUpShowTheirTutorialsOnce()
+    {
+        using var play = new Play();
+        play.Run("click BtnChallengeMode", "wait 1");
+        Assert.True(play.Active("FirstEnterGame"));
+        Assert.Equal(0, Time.timeScale);
+        play.Run("tap 5 5");
+        Assert.False(play.Active("TutorialUI"));
+        Assert.Equal(1, Time.timeScale);
+        play.Run("wait 5");
+        Assert.True(play.Active("FirstAppearProp"));
+        Assert.Equal(0, Time.timeScale);
+        play.Run("tap 5 5", "wait 5");
+        Assert.False(play.Active("TutorialUI"));
+        play.Relaunch();
+        play.Run("click BtnChallengeMode", "wait 6");
+        Assert.False(play.Active("TutorialUI"));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndSoundUntilResumed()
+    {
+        using var play = new Play();
+        play.SkipTutorials();
+        play.StartRound();
+        play.Run("click BtnPause");
+        Assert.True(play.Active("PauseUI"));
+        Assert.True(AudioListener.pause);
+        float energy = Play.Energy;
+        play.Run("wait 1");
+        Assert.Equal(energy, Play.Energy);
+        play.Run("click BtnPlay");
+        Assert.False(play.Active("PauseUI"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(AudioListener.pause);
+        play.Run("key escape");
+        Assert.True(play.Active("PauseUI"));
+        Assert.Equal(0, Time.timeScale);
+        play.Run("key escape");
+        Assert.False(play.Active("PauseUI"));
+        Assert.Equal(1, Time.timeScale);
+        play.Run("pause", "resume");
+        Assert.True(play.Active("PauseUI"));
+        Assert.Equal(0, Time.timeScale);
+    }
+
+    [Fact]
+    public void AZenRoundHasNoEnergyBarNoDrainNoPowerUpsAndClapsKill()
+    {
+        using var play = new Play();
+        play.SkipTutorials();
+        play.StartRound("BtnZenMode");
+        Assert.False(play.Active("InGameUI/AngleSlot"));
+        float energy = Play.Energy;
+        Assert.True(energy > 0);
+        play.Run("tap 700 20", "wait 6");
+        Assert.Equal(energy, Play.Energy);
+        Assert.Equal(0, Container("Props").childCount);
+        play.Kill();
+    }
+
+    [Fact]
+    public void WhenEnergyRunsOutTheGameIsOver()
+    {
+        using var play = new Play();
+        play.SkipTutorials();
+        play.StartRound();
+        play.Run("tap 700 20", "tap 700 20", "tap 700 20");
+        Assert.Equal(0, Play.Energy);
+        // Score under 10: no revive; the theme's game-over animation, then the game-over screen.
+        Assert.Contains("GameOver", play.Show());
+        Assert.False(GameContext.inGame);
+        Assert.Equal("SceneGameOver", Engine.Objects().First(go => go.name.EndsWith("-Scene1")).GetComponent<Animator>().currentState);
+        play.Run("wait 1.5");
+        Assert.True(play.Active("GameOverUI"));
+    }
 }
