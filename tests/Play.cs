@@ -98,6 +98,15 @@ public class Play : IDisposable
         Assert.Fail("no kill");
     }
 
+    /// <summary>Puts a copy of a prefab there, held still; the mosquitoes already flying are put aside.</summary>
+    public static GameObject Place(string prefab, Vector3 at)
+    {
+        foreach (var m in Play.Mosquitoes().Where(m => m.GetComponent<MoveController>() != null)) m.SetActive(false);
+        var go = (GameObject)UnityEngine.Object.Instantiate(Engine.Objects().First(o => o.name == prefab), at, Quaternion.identity);
+        foreach (var mover in go.GetComponentsInChildren<MoveController>()) UnityEngine.Object.Destroy(mover);
+        return go;
+    }
+
     public void Dispose()
     {
         Console.SetOut(m_Console);

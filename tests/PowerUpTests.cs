@@ -9,19 +9,6 @@ public class PowerUpTests
 {
     static Transform Props { get { return Engine.Objects().First(go => go.name == "Props").transform; } }
 
-    /// <summary>Puts a copy of a prefab there, held still; the mosquitoes already flying stop far away.</summary>
-    static GameObject Place(string prefab, Vector3 at)
-    {
-        foreach (var m in Play.Mosquitoes().Where(m => m.GetComponent<MoveController>() != null))
-        {
-            Object.Destroy(m.GetComponent<MoveController>());
-            m.transform.position = new Vector3(-20, 0, 0);
-        }
-        var go = (GameObject)Object.Instantiate(Engine.Objects().First(o => o.name == prefab), at, Quaternion.identity);
-        foreach (var mover in go.GetComponentsInChildren<MoveController>()) Object.Destroy(mover);
-        return go;
-    }
-
     [Fact]
     public void APowerUpComesEveryFiveSecondsAndAClapAppliesIt()
     {
@@ -73,10 +60,10 @@ public class PowerUpTests
         play.SkipTutorials();
         play.StartRound();
         // Just beyond a normal clap's reach.
-        var far = Place("Mosquito", new Vector3(2.3f, 3f, 0));
+        var far = Play.Place("Mosquito", new Vector3(2.3f, 3f, 0));
         play.Run("tap " + Play.Pixels(new Vector3(0, 3f, 0)));
         Assert.True(far != null);
-        var prop = Place("PropHandBlowUp", new Vector3(0, -3f, 0));
+        var prop = Play.Place("PropHandBlowUp", new Vector3(0, -3f, 0));
         play.Run("tap " + Play.Pixels(prop.transform.position));
         // At the stored level, 0: 30% bigger.
         Assert.Equal(1.3f, SceneManager.Instance.CurHand.transform.localScale.x, 3);
@@ -90,13 +77,13 @@ public class PowerUpTests
         using var play = new Play();
         play.SkipTutorials();
         play.StartRound();
-        var trio = Place("MosquitoTrio", new Vector3(0, 3f, 0));
+        var trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
         play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
         // 3 kills, 3 for all of them, 5 for all in one clap.
         Assert.Equal(11, Play.Score);
-        var prop = Place("PropDoubleScore", new Vector3(0, -3f, 0));
+        var prop = Play.Place("PropDoubleScore", new Vector3(0, -3f, 0));
         play.Run("tap " + Play.Pixels(prop.transform.position));
-        trio = Place("MosquitoTrio", new Vector3(0, 3f, 0));
+        trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
         play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
         Assert.Equal(11 + 22, Play.Score);
     }
@@ -108,13 +95,13 @@ public class PowerUpTests
         play.SkipTutorials();
         play.StartRound();
         // Two claps: the kill-all bonus but not the one-clap bonus.
-        var trio = Place("MosquitoTrio", new Vector3(0, 3f, 0));
+        var trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
         var third = trio.transform.GetChild(2);
         third.position = new Vector3(0, -3f, 0);
         play.Run("tap " + Play.Pixels(trio.transform.position), "tap " + Play.Pixels(third.position), "wait 0.5");
         Assert.Equal(3 + 3, Play.Score);
         // One mosquito gets away: no bonus at all.
-        trio = Place("MosquitoTrio", new Vector3(0, 3f, 0));
+        trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
         Object.Destroy(trio.transform.GetChild(2).gameObject);
         play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
         Assert.Equal(6 + 2, Play.Score);
@@ -126,7 +113,7 @@ public class PowerUpTests
         using var play = new Play();
         play.SkipTutorials();
         play.StartRound();
-        var prop = Place("PropDecelerate", new Vector3(0, -3f, 0));
+        var prop = Play.Place("PropDecelerate", new Vector3(0, -3f, 0));
         play.Run("tap " + Play.Pixels(prop.transform.position));
         Assert.Equal(0.3f, GameContext.GetPropEffect(EPropType.DECELERATE), 3);
         play.Run("wait 2");
@@ -141,7 +128,7 @@ public class PowerUpTests
         using var play = new Play();
         play.SkipTutorials();
         play.StartRound();
-        var bomb = Place("PropBomb", new Vector3(0, -3f, 0));
+        var bomb = Play.Place("PropBomb", new Vector3(0, -3f, 0));
         float energy = Play.Energy;
         play.Run("tap " + Play.Pixels(bomb.transform.position), "wait 0.5");
         // The clap hit something (+5), the bomb at level 1 costs 26.
