@@ -180,7 +180,6 @@ public static class GameUi
         ((RectTransform)list.transform).sizeDelta = new Vector2(600, 800);
         var content = (RectTransform)Ui("Content", list.transform).transform;
         content.pivot = new Vector2(0, 0.5f);
-        content.anchorMin = new Vector2(0, 0.5f);
         list.GetComponent<ScrollRect>().content = content;
         var snap = list.AddComponent<HorizontalScrollSnap>();
         var ui = p.gameObject.AddComponent<SceneUI>();
