@@ -38,6 +38,7 @@ namespace UnityEngine
             Input.EndFrame();
             Input.mousePosition = Vector3.zero;
             Application.persistentDataPath = dataPath;
+            System.IO.Directory.CreateDirectory(dataPath);
             PlayerPrefs.Reset();
             AudioListener.volume = 1f;
             AudioListener.pause = false;

@@ -1,5 +1,5 @@
-// Stand-in for Unity's WWW: a real HTTP GET through HttpClient, which takes the standard
-// HTTP_PROXY setting. A coroutine that yields it waits until it is done.
+// Stand-in for Unity's WWW: a real HTTP GET through a new HttpClient, which takes the standard
+// HTTP_PROXY setting (HttpClient.DefaultProxy). A coroutine that yields it waits until it is done.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public class WWW
     {
-        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
         readonly Task m_Task;
         byte[] m_Bytes;
 
@@ -22,7 +20,8 @@ namespace UnityEngine
         {
             try
             {
-                using (var response = await s_Client.GetAsync(url))
+                using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
+                using (var response = await client.GetAsync(url))
                 {
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                     m_Bytes = await response.Content.ReadAsByteArrayAsync();
