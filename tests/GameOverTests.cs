@@ -17,7 +17,7 @@ public class GameOverTests
         var trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
         play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
         Assert.Equal(11, Play.Score);
-        while (Play.Energy > 0) play.Run("tap 700 20");
+        play.RunOut();
     }
 
     static void GameOverScreen(Play play)
@@ -49,7 +49,7 @@ public class GameOverTests
         Assert.NotEmpty(Play.Mosquitoes());
         Assert.Equal(EHandsStatus.IDLE, GameContext.handsStatus);
         // Only once a round.
-        while (Play.Energy > 0) play.Run("tap 700 20");
+        play.RunOut();
         play.Run("wait 2");
         Assert.True(play.Active("GameOverUI"));
     }
@@ -212,7 +212,9 @@ public class GameOverTests
         using var play = new Play();
         GameOverScreen(play);
         Advertisement.TestReady = false;
-        play.Run("click BtnRestart", "tap 700 20", "tap 700 20", "tap 700 20", "wait 2");
+        play.Run("click BtnRestart");
+        play.RunOut();
+        play.Run("wait 2");
         Assert.Contains("BtnVideoAd (disabled)", play.Show());
     }
 }

@@ -79,6 +79,22 @@ public class Play : IDisposable
         Assert.True(GameContext.inGame);
     }
 
+    /// <summary>A clap on nothing: what flies is put aside for it.</summary>
+    public void Miss()
+    {
+        var props = Engine.Objects().First(go => go.name == "Props").transform;
+        var aside = Mosquitoes().Concat(Enumerable.Range(0, props.childCount).Select(i => props.GetChild(i).gameObject)).Where(go => go.activeSelf).ToList();
+        aside.ForEach(go => go.SetActive(false));
+        Run("tap 700 20");
+        aside.Where(go => go != null).ToList().ForEach(go => go.SetActive(true));
+    }
+
+    /// <summary>Misses until the energy is out.</summary>
+    public void RunOut()
+    {
+        while (Energy > 0) Miss();
+    }
+
     /// <summary>Claps the first mosquito on screen until one dies (the kill counts when it is hit).</summary>
     public void Kill()
     {

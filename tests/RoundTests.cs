@@ -69,7 +69,7 @@ public class RoundTests
         using var play = new Play();
         play.StartRound();
         float before = Play.Energy;
-        play.Run("tap 700 20");
+        play.Miss();
         Assert.InRange(before - Play.Energy, 20f, 21f);
         Assert.Contains("HitMiss", play.Show());
         before = Play.Energy;
@@ -152,7 +152,8 @@ public class RoundTests
         Assert.False(play.Active("InGameUI/AngleSlot"));
         float energy = Play.Energy;
         Assert.True(energy > 0);
-        play.Run("tap 700 20", "wait 6");
+        play.Miss();
+        play.Run("wait 6");
         Assert.Equal(energy, Play.Energy);
         Assert.Equal(0, Container("Props").childCount);
         play.Kill();
@@ -164,7 +165,7 @@ public class RoundTests
         using var play = new Play();
         play.SkipTutorials();
         play.StartRound();
-        play.Run("tap 700 20", "tap 700 20", "tap 700 20");
+        play.RunOut();
         Assert.Equal(0, Play.Energy);
         // Score under 10: no revive; the theme's game-over animation, then the game-over screen.
         Assert.Contains("GameOver", play.Show());

@@ -161,7 +161,8 @@ public class ServiceTests
         using var play = new Play();
         play.SkipTutorials();
         play.StartRound();
-        play.Run("tap 700 20", "tap 700 20", "tap 700 20", "wait 2");
+        play.RunOut();
+        play.Run("wait 2");
         Assert.True(play.Active("GameOverUI"));
         play.Run("click BtnFreeGift", "key escape");
         Assert.True(play.Active("GameOverUI"));
@@ -176,7 +177,7 @@ public class ServiceTests
         play.SkipTutorials();
         play.StartRound();
         GameDataManager.Instance.Score = 10;
-        play.Run("tap 700 20", "tap 700 20", "tap 700 20");
+        play.RunOut();
         Assert.True(play.Active("ReviveUI"));
         play.Run("key escape", "wait 2");
         Assert.True(play.Active("GameOverUI"));
