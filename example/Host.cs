@@ -161,6 +161,9 @@ public class Host
         {
             sb.AppendLine("power-up " + p.name + " " + Pixels(p.position) + (p.GetComponent<BoxCollider2D>().enabled ? "" : " (used)"));
         }
+        var effects = Engine.Objects().Where(go => go.activeInHierarchy && go.transform.parent == null && (go.GetComponent<ScoreTipsController>() != null || go.name == "Awesome"))
+            .Select(go => go.name == "Awesome" ? go.GetComponent<SpriteRenderer>().sprite.name : go.name.Replace("(Clone)", "")).ToList();
+        if (effects.Count > 0) sb.AppendLine("effects: " + string.Join(" ", effects));
         var hands = SceneManager.Instance == null ? null : SceneManager.Instance.CurHand;
         if (hands != null && hands.activeInHierarchy)
         {

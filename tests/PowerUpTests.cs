@@ -78,13 +78,17 @@ public class PowerUpTests
         play.SkipTutorials();
         play.StartRound();
         var trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
-        play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
+        play.Run("tap " + Play.Pixels(trio.transform.position));
+        Assert.Contains("effects: Score+1 Score+1 Score+1 Score+3 KillAllEffect Score+5 perfect", play.Show());
+        play.Run("wait 0.5");
         // 3 kills, 3 for all of them, 5 for all in one clap.
         Assert.Equal(11, Play.Score);
         var prop = Play.Place("PropDoubleScore", new Vector3(0, -3f, 0));
         play.Run("tap " + Play.Pixels(prop.transform.position));
         trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
-        play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
+        play.Run("tap " + Play.Pixels(trio.transform.position));
+        Assert.Contains("effects: Score+2 Score+2 Score+2 Score+6 KillAllEffect Score+10 awesome", play.Show());
+        play.Run("wait 0.5");
         Assert.Equal(11 + 22, Play.Score);
     }
 
@@ -134,5 +138,17 @@ public class PowerUpTests
         // The clap hit something (+5), the bomb at level 1 costs 26.
         Assert.InRange(Play.Energy, energy + 5 - 26 - 0.5f, energy + 5 - 26);
         Assert.True(bomb == null);
+    }
+
+    [Fact]
+    public void AGoldMosquitoPaysGoldWithABurst()
+    {
+        using var play = new Play();
+        play.SkipTutorials();
+        play.StartRound();
+        var gold = Play.Place("GoldMosquito", new Vector3(0, 3f, 0));
+        play.Run("tap " + Play.Pixels(gold.transform.position));
+        Assert.Contains("GoldBomb", play.Show());
+        Assert.Equal(5, LocalDataManager.Instance.CurGold);
     }
 }
