@@ -35,8 +35,10 @@ namespace UnityEngine
             QuitRequested = false;
             ExceptionCount = 0;
             Time.Reset();
+            Input.PointerUp();
             Input.EndFrame();
             Input.mousePosition = Vector3.zero;
+            Input.pointerOverUI = false;
             Application.persistentDataPath = dataPath;
             System.IO.Directory.CreateDirectory(dataPath);
             PlayerPrefs.Reset();
