@@ -28,8 +28,6 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
 
-        public override string ToString() { return name; }
-
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
@@ -255,7 +253,5 @@ namespace UnityEngine
             Engine.Resume(co);
             return co;
         }
-
-        public void StopAllCoroutines() { m_Coroutines.Clear(); }
     }
 }
