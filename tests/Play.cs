@@ -79,10 +79,13 @@ public class Play : IDisposable
         Assert.True(GameContext.inGame);
     }
 
+    /// <summary>A scene object that holds others, e.g. "Props" or "Mosquitoes".</summary>
+    public static Transform Container(string name) { return Engine.Objects().First(go => go.name == name).transform; }
+
     /// <summary>A clap on nothing: what flies is put aside for it.</summary>
     public void Miss()
     {
-        var props = Engine.Objects().First(go => go.name == "Props").transform;
+        var props = Container("Props");
         var aside = Mosquitoes().Concat(Enumerable.Range(0, props.childCount).Select(i => props.GetChild(i).gameObject)).Where(go => go.activeSelf).ToList();
         aside.ForEach(go => go.SetActive(false));
         Run("tap 700 20");

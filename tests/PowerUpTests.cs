@@ -7,7 +7,7 @@ using Xunit;
 /// </summary>
 public class PowerUpTests
 {
-    static Transform Props { get { return Engine.Objects().First(go => go.name == "Props").transform; } }
+    static Transform Props { get { return Play.Container("Props"); } }
 
     [Fact]
     public void APowerUpComesEveryFiveSecondsAndAClapAppliesIt()

@@ -8,8 +8,6 @@ using Xunit;
 /// </summary>
 public class RoundTests
 {
-    static Transform Container(string name) { return Engine.Objects().First(go => go.name == name).transform; }
-
     [Fact]
     public void AChallengeRoundDrainsEnergyAndReplacesEachGoneFormation()
     {
@@ -21,7 +19,7 @@ public class RoundTests
         Assert.Contains("music_theme1_a", play.Show());
         Assert.True(play.Active("InGameUI/AngleSlot"));
         Assert.Equal("0", play.Text("TextScore"));
-        var mosquitoes = Container("Mosquitoes");
+        var mosquitoes = Play.Container("Mosquitoes");
         Assert.Equal(1, mosquitoes.childCount);
         var first = mosquitoes.GetChild(0).name;
         float energy = Play.Energy;
@@ -155,7 +153,7 @@ public class RoundTests
         play.Miss();
         play.Run("wait 6");
         Assert.Equal(energy, Play.Energy);
-        Assert.Equal(0, Container("Props").childCount);
+        Assert.Equal(0, Play.Container("Props").childCount);
         play.Kill();
     }
 

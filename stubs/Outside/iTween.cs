@@ -68,7 +68,10 @@ public class iTween : MonoBehaviour
     static iTween[] FindAll()
     {
         var list = new System.Collections.Generic.List<iTween>();
-        foreach (var go in Engine.Objects()) list.AddRange(go.GetComponentsInChildren<iTween>());
+        foreach (var go in Engine.Objects())
+        {
+            if (go.transform.parent == null) list.AddRange(go.GetComponentsInChildren<iTween>());
+        }
         return list.ToArray();
     }
 
