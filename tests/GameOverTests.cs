@@ -117,6 +117,18 @@ public class GameOverTests
         Assert.True(GameContext.inGame);
         Assert.True(play.Active("InGameUI"));
         Assert.Equal(0, Play.Score);
+        // A record restarted before its badge came in: the next round, no record, shows none.
+        var trio = Play.Place("MosquitoTrio", new Vector3(0, 3f, 0));
+        play.Run("tap " + Play.Pixels(trio.transform.position), "wait 0.5");
+        play.Kill();
+        play.RunOut();
+        play.Run("click BtnCancel", "wait 2");
+        Assert.False(play.Active("NewBestScore"));
+        play.Run("click BtnRestart");
+        play.RunOut();
+        play.Run("wait 3.5");
+        Assert.Equal("0", play.Text("GameOverUI/TextScore"));
+        Assert.False(play.Active("NewBestScore"));
     }
 
     [Fact]

@@ -82,14 +82,23 @@ public class Play : IDisposable
     /// <summary>A scene object that holds others, e.g. "Props" or "Mosquitoes".</summary>
     public static Transform Container(string name) { return Engine.Objects().First(go => go.name == name).transform; }
 
+    static readonly Vector3 Aside = new Vector3(0, 1000f, 0);
+
+    /// <summary>Out of the scene and far from the hands: an inactive object's hit check still runs on its invokes.</summary>
+    static void PutAside(GameObject go)
+    {
+        go.SetActive(false);
+        go.transform.position += Aside;
+    }
+
     /// <summary>A clap on nothing: what flies is put aside for it.</summary>
     public void Miss()
     {
         var props = Container("Props");
         var aside = Mosquitoes().Concat(Enumerable.Range(0, props.childCount).Select(i => props.GetChild(i).gameObject)).Where(go => go.activeSelf).ToList();
-        aside.ForEach(go => go.SetActive(false));
+        aside.ForEach(PutAside);
         Run("tap 700 20");
-        aside.Where(go => go != null).ToList().ForEach(go => go.SetActive(true));
+        aside.Where(go => go != null).ToList().ForEach(go => { go.transform.position -= Aside; go.SetActive(true); });
     }
 
     /// <summary>Misses until the energy is out.</summary>
@@ -120,7 +129,7 @@ public class Play : IDisposable
     /// <summary>Puts a copy of a prefab there, held still; the mosquitoes already flying are put aside.</summary>
     public static GameObject Place(string prefab, Vector3 at)
     {
-        foreach (var m in Play.Mosquitoes().Where(m => m.GetComponent<MoveController>() != null)) m.SetActive(false);
+        foreach (var m in Play.Mosquitoes().Where(m => m.GetComponent<MoveController>() != null)) PutAside(m);
         var go = (GameObject)UnityEngine.Object.Instantiate(Engine.Objects().First(o => o.name == prefab), at, Quaternion.identity);
         foreach (var mover in go.GetComponentsInChildren<MoveController>()) UnityEngine.Object.Destroy(mover);
         return go;

@@ -99,6 +99,11 @@ public class ShopTests
         Assert.Equal("1/6", play.Text("TextPage"));
         play.Run("click BtnShare");
         Assert.Contains("share: I unlocked the Bedroom theme", play.Output.ToString());
+        // A swipe past the last card stays on it.
+        play.Run("click BtnRight", "click BtnRight", "click BtnRight", "click BtnRight", "click BtnRight");
+        play.Run("drag SceneList -300", "drag SceneList -300");
+        Assert.Equal("6/6", play.Text("TextPage"));
+        Assert.Contains("Scene_6/Window/TextCondition: 0/400", play.Show());
     }
 
     [Fact]

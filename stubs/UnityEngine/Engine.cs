@@ -75,7 +75,7 @@ namespace UnityEngine
                 foreach (var rb in Live<Rigidbody2D>()) rb.Simulate(Time.deltaTime);
             }
             foreach (var b in Live<Behaviour>()) Update(b, "Update");
-            foreach (var mb in Live<MonoBehaviour>(false))
+            foreach (var mb in Live<MonoBehaviour>(false, false))
             {
                 RunInvokes(mb);
                 foreach (var co in mb.m_Coroutines.ToArray())
@@ -139,12 +139,12 @@ namespace UnityEngine
             foreach (var c in t.m_Children.ToArray()) Walk(c, list);
         }
 
-        static List<T> Live<T>(bool needEnabled = true) where T : Component
+        static List<T> Live<T>(bool needEnabled = true, bool needActive = true) where T : Component
         {
             var list = new List<T>();
             foreach (var go in Objects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (needActive && !go.activeInHierarchy) continue;
                 foreach (var c in go.m_Components)
                 {
                     if (c is T t && (!needEnabled || !(c is Behaviour b) || b.enabled)) list.Add(t);
@@ -178,7 +178,7 @@ namespace UnityEngine
         {
             foreach (var inv in mb.m_Invokes.ToArray())
             {
-                if (!mb.m_Invokes.Contains(inv) || inv.Due > Time.time || !mb.gameObject.activeInHierarchy) continue;
+                if (!mb.m_Invokes.Contains(inv) || inv.Due > Time.time) continue;
                 if (inv.Rate < 0f) mb.m_Invokes.Remove(inv);
                 else inv.Due += Math.Max(inv.Rate, Time.time - inv.Due);
                 Call(mb, inv.Method);

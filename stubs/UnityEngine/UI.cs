@@ -151,7 +151,7 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>Moves its content when dragged; the normalized position puts the content's left edge in the viewport.</summary>
+    /// <summary>Moves its content when dragged, within its bounds; the normalized position puts the content's left edge in the viewport.</summary>
     public class ScrollRect : Behaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
@@ -179,7 +179,9 @@ namespace UnityEngine.UI
 
         public void OnDrag(PointerEventData eventData)
         {
-            if (horizontal) content.localPosition = content.localPosition + new Vector3(eventData.delta.x, 0, 0);
+            if (!horizontal) return;
+            content.localPosition = content.localPosition + new Vector3(eventData.delta.x, 0, 0);
+            horizontalNormalizedPosition = Mathf.Clamp(horizontalNormalizedPosition, 0f, 1f);
         }
 
         public void OnEndDrag(PointerEventData eventData) { }
