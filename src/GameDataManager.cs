@@ -19,13 +19,13 @@ public class GameDataManager : MonoBehaviour
 
     public float Score { 
         get { return this.m_Score; }
-        // A score above the best moves the old best to LastBestScore and persists the new one at
-        // once; a later lower value clears IsNewRecord even if a record was set earlier in the
-        // round.
+        // A score above the best moves the old best to LastBestScore (once, while the record
+        // stands) and persists the new one at once; a later lower value clears IsNewRecord even
+        // if a record was set earlier in the round.
         set { 
             this.m_Score = value;
             if (this.m_Score > this.m_BestScore){
-                this.m_LastBestScore = this.m_BestScore;
+                if (!this.m_IsNewRecord) this.m_LastBestScore = this.m_BestScore;
                 this.m_BestScore = this.m_Score;
                 this.m_IsNewRecord = true;
                 LocalDataManager.Instance.SetBestScore(this.m_BestScore);

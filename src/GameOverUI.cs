@@ -342,7 +342,8 @@ public class GameOverUI : BaseUI
             m_LockObject.SetActive(false);
             m_AllUnlockObject.SetActive(false);
             m_UnlockObject.SetActive(true);
-            // A listener is added on every show, so after n shows one tap runs n times.
+            // The last show's listener is replaced, so one tap runs once.
+            m_UnlockObject.transform.Find("BtnBox").GetComponent<Button>().onClick.RemoveAllListeners();
             m_UnlockObject.transform.Find("BtnBox").GetComponent<Button>().onClick.AddListener(() =>
             {
                 HESingleton<SoundManager>.Instance.ClickButton();

@@ -42,6 +42,10 @@ public class HEADPromotion : HESingleton<HEADPromotion>
 		}
 	
 		var ht = MiniJSON.jsonDecode (w.text) as Hashtable;
+		if (ht == null || !(ht["ImageUrl"] is string)) {
+			m_Delegate("failed" , null , null , null );
+			yield break;
+		}
 
 		string linkUrl = ht["LinkUrl"] as string;
 

@@ -82,6 +82,7 @@ public class RandomHelper
         byte[] bytes = new byte[4];
         RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider();
         rng.GetBytes(bytes);
+        rng.Dispose();
         return BitConverter.ToInt32(bytes, 0);
     }
 }

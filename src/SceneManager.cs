@@ -155,9 +155,9 @@ public class SceneManager : HESingleton<SceneManager>
         PropGenerator.Instance.ClearAllTips();
         PropGenerator.Instance.StopGenerateProp();
 
-        // Cleared so an Invoke still pending returns early instead of playing the old theme's
-        // music.
+        // Cleared, and a pending Invoke cancelled, so the old theme's music chain ends here.
         this.m_BackgroundMusic = null;
+        this.CancelInvoke("RandPlayBackgroundMusic");
         if (this.m_AudioSouce.isPlaying)
         {
             this.m_AudioSouce.Stop();

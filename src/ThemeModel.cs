@@ -112,14 +112,15 @@ public class ThemeModel : MonoBehaviour
         window.Find("TextTapToUnlock").gameObject.SetActive(true);
 
         // Toggles the prompt's alpha between 1 and 0.5 every half second until the tap cancels it.
+        CancelInvoke("TapToUnlockFlash");
         InvokeRepeating("TapToUnlockFlash", 0f, 0.5f);
 
         _mTransform.GetComponent<Animator>().enabled = false;
 
         var btn = window.GetComponent<Button>();
         btn.enabled = true;
-        // Each call adds another listener, so calling this twice on one card would unlock and
-        // animate twice per tap.
+        // The previous listener goes first, so a card initialised again still unlocks once per tap.
+        btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() =>
         {
             HESingleton<SoundManager>.Instance.ThemeUnlock();

@@ -21,7 +21,7 @@ public class UpdateFrame : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		frameLifeTime+=0.08f;
+		frameLifeTime+=Time.deltaTime;
 		if (frameLifeTime>=frameTime) {
 			frameLifeTime = 0f;
 			if (!m_ScaleX)

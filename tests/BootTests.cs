@@ -79,7 +79,9 @@ public class BootTests
     {
         using var play = new Play();
         var logo = play.Find("Logo").GetComponent<Image>();
-        var seen = Enumerable.Range(0, 8).Select(i => { play.Run("wait 0.02"); return logo.sprite.name; }).Distinct();
-        Assert.Equal(new[] { "logo_1", "logo_2" }, seen.OrderBy(n => n));
+        var seen = Enumerable.Range(0, 60).Select(i => { play.Run("wait 0.02"); return logo.sprite.name; }).ToList();
+        // Each picture stays half a second (frameTime), whatever the frame rate.
+        int shown = seen.IndexOf("logo_2");
+        Assert.InRange((seen.IndexOf("logo_1", shown) - shown) * 0.02f, 0.48f, 0.54f);
     }
 }

@@ -149,9 +149,14 @@ public class GameOverTests
         using var play = new Play();
         LocalDataManager.Instance.AddKillNum(30);
         GameOverScreen(play);
+        play.Run("click BtnRestart");
+        play.RunOut();
+        play.Run("wait 3.5");
         Assert.True(play.Active("Unlock"));
         play.Run("click BtnBox");
         Assert.True(play.Active("SceneUI"));
+        // The box was shown twice; one tap clicks once.
+        Assert.Single(SoundManager.Instance.GetComponentsInChildren<AudioSource>(), s => s.isPlaying && s.clip.name == "BtnClick");
         foreach (var id in Enumerable.Range(2, 5)) LocalDataManager.Instance.UnlockScenery(id);
         play.Run("click BtnBack", "wait 0.5");
         Assert.True(play.Active("AllUnlock"));

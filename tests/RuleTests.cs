@@ -86,11 +86,13 @@ public class RuleTests
         Assert.Equal(12, data.BestScore);
         Assert.Equal(0, data.LastBestScore);
         Assert.Equal(12, LocalDataManager.Instance.BestScore);
+        data.Score = 14;
+        Assert.Equal(0, data.LastBestScore);
         data.Score = 5;
         Assert.False(data.IsNewRecord);
-        Assert.Equal(12, data.BestScore);
+        Assert.Equal(14, data.BestScore);
         play.Relaunch();
-        Assert.Equal(12, GameDataManager.Instance.BestScore);
+        Assert.Equal(14, GameDataManager.Instance.BestScore);
     }
 
     [Fact]

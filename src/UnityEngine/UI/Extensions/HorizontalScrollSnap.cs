@@ -55,13 +55,13 @@ namespace UnityEngine.UI.Extensions
 			{			
 				for (int i = 0; i < _screens; i++) 
 				{
-					_scroll_rect.horizontalNormalizedPosition = (float)i / (float)(_screens-1);
+					_scroll_rect.horizontalNormalizedPosition = (float)i / (float)Mathf.Max(_screens-1, 1);
 					_positions.Add(_screensContainer.localPosition);
 
 				}
 			}
 
-			_scroll_rect.horizontalNormalizedPosition = (float)(_startingScreen-1) / (float)(_screens - 1);
+			_scroll_rect.horizontalNormalizedPosition = (float)(_startingScreen-1) / (float)Mathf.Max(_screens - 1, 1);
 			
 			
 			_containerSize = (int)_screensContainer.gameObject.GetComponent<RectTransform>().offsetMax.x;
