@@ -88,7 +88,7 @@ public class GoodsUpgradeUI : BaseUI
                 // refresh reads it.
                 m_CurrentLevel++;
                 m_CurrentGold -= m_UpgradeCost;
-                LocalDataManager.Instance.AddGoldCount(0 - m_UpgradeCost);
+                LocalDataManager.Instance.AddGoldCount(-m_UpgradeCost);
                 LocalDataManager.Instance.SetPropLevel(m_PropType, m_CurrentLevel);
                 RefreshPropInfo();
                 break;
@@ -100,7 +100,7 @@ public class GoodsUpgradeUI : BaseUI
 
     public override void HideUI(params object[] param)
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     public override void ShowUI(params object[] param)
@@ -117,7 +117,7 @@ public class GoodsUpgradeUI : BaseUI
         m_Icon.sprite = HESingleton<PropGenerator>.Instance.GetPropIcon(m_PropType);
         m_PropName.text = HESingleton<Localizatron>.Instance.Translate("kPropName_" + (int)m_PropType);
         RefreshPropInfo();
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     /// <summary>
@@ -130,20 +130,20 @@ public class GoodsUpgradeUI : BaseUI
         int childCount = m_LevelLight.childCount;
         for (int i = 0; i < m_CurrentLevel; i++)
         {
-            GameObject gameObject = m_LevelLight.GetChild(i).gameObject;
-            gameObject.SetActive(true);
-            gameObject.GetComponent<Image>().sprite = m_Lvup02;
+            GameObject pip = m_LevelLight.GetChild(i).gameObject;
+            pip.SetActive(true);
+            pip.GetComponent<Image>().sprite = m_Lvup02;
         }
         for (int j = m_CurrentLevel; j < m_MaxLevel; j++)
         {
-            GameObject gameObject2 = m_LevelLight.GetChild(j).gameObject;
-            gameObject2.SetActive(true);
-            gameObject2.GetComponent<Image>().sprite = m_Lvup01;
+            GameObject pip = m_LevelLight.GetChild(j).gameObject;
+            pip.SetActive(true);
+            pip.GetComponent<Image>().sprite = m_Lvup01;
         }
         for (int k = m_MaxLevel; k < childCount; k++)
         {
-            GameObject gameObject3 = m_LevelLight.GetChild(k).gameObject;
-            gameObject3.SetActive(false);
+            GameObject pip = m_LevelLight.GetChild(k).gameObject;
+            pip.SetActive(false);
         }
     }
 
@@ -175,35 +175,35 @@ public class GoodsUpgradeUI : BaseUI
         m_NextLevelDesc.SetActive(true);
         // Shows the effect the next level would give; mirrors ShowCurrentLevelEffect with level +
         // 1.
-        int num = m_CurrentLevel + 1;
-        GameObject gameObject = m_NextLevelDesc.transform.Find("TextDurationDecs").gameObject;
-        gameObject.SetActive(true);
-        GameObject gameObject2 = m_NextLevelDesc.transform.Find("TextEffectDecs").gameObject;
-        float propEffect = HESingleton<PropGenerator>.Instance.GetPropEffect(m_PropType, num);
-        float propDurationTime = HESingleton<PropGenerator>.Instance.GetPropDurationTime(m_PropType, num);
+        int nextLevel = m_CurrentLevel + 1;
+        GameObject durationDesc = m_NextLevelDesc.transform.Find("TextDurationDecs").gameObject;
+        durationDesc.SetActive(true);
+        GameObject effectDesc = m_NextLevelDesc.transform.Find("TextEffectDecs").gameObject;
+        float propEffect = HESingleton<PropGenerator>.Instance.GetPropEffect(m_PropType, nextLevel);
+        float propDurationTime = HESingleton<PropGenerator>.Instance.GetPropDurationTime(m_PropType, nextLevel);
         switch (m_PropType)
         {
             case EPropType.BOMB:
                 // For bombs the shown number is configured bomb damage minus the level effect, not
                 // the effect itself.
                 propEffect = HESingleton<PropGenerator>.Instance.bombPropConfig.BombDamage - propEffect;
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "point", propEffect.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "point", propEffect.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
                 break;
             case EPropType.DECELERATE:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
                 // Formatting with "0%" multiplies by 100, so an effect of 0.3 shows as 30%.
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", propEffect.ToString("0%"));
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", propEffect.ToString("0%"));
                 break;
             case EPropType.DOUBLE_SCORE:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
                 break;
             case EPropType.HAND_BLOW_UP:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
                 // Hand size is shown as a total scale: an effect of 0.5 becomes 1.5 and shows as
                 // 150%.
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", (1f + propEffect).ToString("0%"));
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", (1f + propEffect).ToString("0%"));
                 break;
         }
     }
@@ -214,29 +214,29 @@ public class GoodsUpgradeUI : BaseUI
     /// </summary>
     private void ShowCurrentLevelEffect()
     {
-        GameObject gameObject = m_CurLevelDesc.transform.Find("TextDurationDecs").gameObject;
-        gameObject.SetActive(true);
-        GameObject gameObject2 = m_CurLevelDesc.transform.Find("TextEffectDecs").gameObject;
+        GameObject durationDesc = m_CurLevelDesc.transform.Find("TextDurationDecs").gameObject;
+        durationDesc.SetActive(true);
+        GameObject effectDesc = m_CurLevelDesc.transform.Find("TextEffectDecs").gameObject;
         float propEffect = HESingleton<PropGenerator>.Instance.GetPropEffect(m_PropType, m_CurrentLevel);
         float propDurationTime = HESingleton<PropGenerator>.Instance.GetPropDurationTime(m_PropType, m_CurrentLevel);
         switch (m_PropType)
         {
             case EPropType.BOMB:
                 propEffect = HESingleton<PropGenerator>.Instance.bombPropConfig.BombDamage - propEffect;
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "point", propEffect.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "point", propEffect.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
                 break;
             case EPropType.DECELERATE:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", propEffect.ToString("0%"));
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", propEffect.ToString("0%"));
                 break;
             case EPropType.DOUBLE_SCORE:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType);
                 break;
             case EPropType.HAND_BLOW_UP:
-                gameObject.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
-                gameObject2.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", (1f + propEffect).ToString("0%"));
+                durationDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kDurationDesc_" + (int)m_PropType, "second", propDurationTime.ToString());
+                effectDesc.GetComponent<Text>().text = HESingleton<Localizatron>.Instance.Translate("kPropEffectDesc_" + (int)m_PropType, "size", (1f + propEffect).ToString("0%"));
                 break;
         }
     }

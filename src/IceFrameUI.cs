@@ -12,7 +12,7 @@ public class IceFrameUI : BaseUI
 
     private void Awake()
     {
-        m_Image = base.gameObject.GetComponent<Image>();
+        m_Image = GetComponent<Image>();
         m_Image.color = new Color(1f, 1f, 1f, 0f);
         CanShowOutGame = false;
     }
@@ -71,11 +71,11 @@ public class IceFrameUI : BaseUI
 
     public override void ShowUI(params object[] param)
     {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public override void HideUI(params object[] param)
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

@@ -39,8 +39,8 @@ public class InGameUI : BaseUI
         {
             OnClick(m_BtnPause.gameObject);
         });
-        m_PropEffectContainer = base.gameObject.transform.Find("PropList");
-        m_SlotInner = m_AngleSlot.gameObject.transform.Find("Inner");
+        m_PropEffectContainer = transform.Find("PropList");
+        m_SlotInner = m_AngleSlot.Find("Inner");
         m_SlotInnerOriginColor = m_SlotInner.GetComponent<Image>().color;
     }
 
@@ -77,25 +77,25 @@ public class InGameUI : BaseUI
             m_SlotInner.GetComponent<Image>().color = m_SlotInnerOriginColor;
             m_NextColor = Color.white;
         }
-        int num = 0;
+        int iconCount = 0;
         // Icons are rebuilt every frame, 50 units apart starting at x = -195, in enum order of the
         // active effects.
         MosquitoUtils.ClearChild(m_PropEffectContainer);
-        foreach (EPropType name in System.Enum.GetValues(typeof(EPropType)))
+        foreach (EPropType propType in System.Enum.GetValues(typeof(EPropType)))
         {
-            if (!GameContext.PropEffect(name))
+            if (!GameContext.PropEffect(propType))
             {
                 continue;
             }
-            Sprite propIcon = HESingleton<PropGenerator>.Instance.GetPropIcon(name);
-            GameObject gameObject = new GameObject();
-            gameObject.name = name.ToString();
-            gameObject.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-            gameObject.transform.position = new Vector3(-195f + (float)num * 50f, 0f, 0f);
-            Image image = gameObject.AddComponent<Image>();
+            Sprite propIcon = HESingleton<PropGenerator>.Instance.GetPropIcon(propType);
+            GameObject icon = new GameObject();
+            icon.name = propType.ToString();
+            icon.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+            icon.transform.position = new Vector3(-195f + iconCount * 50f, 0f, 0f);
+            Image image = icon.AddComponent<Image>();
             image.sprite = propIcon;
-            gameObject.transform.SetParent(m_PropEffectContainer, false);
-            num++;
+            icon.transform.SetParent(m_PropEffectContainer, false);
+            iconCount++;
         }
     }
 
@@ -133,9 +133,9 @@ public class InGameUI : BaseUI
         {
             return;
         }
-        float num2 = m_energyModel.AddEnergy(num);
+        float energy = m_energyModel.AddEnergy(num);
         // Filling the bar exactly to max enters fever instead of restarting the drain.
-        if (num2 == m_energyModel.MaxEnergy)
+        if (energy == m_energyModel.MaxEnergy)
         {
             HESingleton<GameManager>.Instance.EnterFever();
             return;
@@ -149,8 +149,8 @@ public class InGameUI : BaseUI
     {
         if (!GameContext.inFever && GameContext.gameMode != EGameMode.MODE_ZEN)
         {
-            float num2 = m_energyModel.ReduceEnergy(num);
-            if (num2 <= 0f)
+            float energy = m_energyModel.ReduceEnergy(num);
+            if (energy <= 0f)
             {
                 CancelInvoke("AutoReduceEnergy");
                 HESingleton<SceneManager>.Instance.GameOver();
@@ -171,9 +171,8 @@ public class InGameUI : BaseUI
         if (!GameContext.inFever && GameContext.gameMode != EGameMode.MODE_ZEN)
         {
             // DecreaseRate is per second; each 0.1 s tick takes a tenth of it.
-            float num = m_energyModel.DecreaseRate * 0.1f;
-            float num2 = m_energyModel.ReduceEnergy(num);
-            if (num2 <= 0f)
+            float energy = m_energyModel.ReduceEnergy(m_energyModel.DecreaseRate * 0.1f);
+            if (energy <= 0f)
             {
                 CancelInvoke("AutoReduceEnergy");
                 HESingleton<SceneManager>.Instance.GameOver();
@@ -193,13 +192,13 @@ public class InGameUI : BaseUI
         {
             m_AngleSlot.gameObject.SetActive(true);
         }
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     public override void HideUI(params object[] param)
     {
         CancelInvoke("AutoReduceEnergy");
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     public void StartAutoReduceEnergy()

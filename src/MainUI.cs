@@ -1,4 +1,5 @@
 using HE;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,12 +69,12 @@ public class MainUI : BaseUI
         BindBtnEvent(m_BtnAdForPromotion);
         BindBtnEvent(m_BtnCloseAdPromotion);
         // Sound on/off is applied as the global listener volume and persisted through MusicEnable.
-        AudioListener.volume = ((!GameDataManager.Instance.MusicEnable) ? 0f : 1f);
+        AudioListener.volume = GameDataManager.Instance.MusicEnable ? 1f : 0f;
         m_SoundToggle.isOn = GameDataManager.Instance.MusicEnable;
         m_SoundToggle.onValueChanged.AddListener(delegate (bool isOn)
         {
             GameDataManager.Instance.MusicEnable = isOn;
-            AudioListener.volume = ((!isOn) ? 0f : 1f);
+            AudioListener.volume = isOn ? 1f : 0f;
         });
         m_SoundToggle.gameObject.GetComponent<PointerClickTrigger>().onPointerClick.AddListener(delegate
         {
@@ -148,7 +149,7 @@ public class MainUI : BaseUI
         m_BtnPromotion.gameObject.SetActive(false);
         PlayerPrefs.SetInt(m_PromotionBundleId, 1);
         PlayerPrefs.Save();
-        UnityEngine.Application.OpenURL(m_PromotionLinkUrl);
+        Application.OpenURL(m_PromotionLinkUrl);
     }
 
     private bool IsClickedPromotion(string promotionBundleId)
@@ -158,7 +159,7 @@ public class MainUI : BaseUI
 
     public override void ShowUI(params object[] param)
     {
-        System.Collections.Generic.List<int> currentCanUnlockThemeId = HESingleton<SceneManager>.Instance.GetCurrentCanUnlockThemeId();
+        List<int> currentCanUnlockThemeId = HESingleton<SceneManager>.Instance.GetCurrentCanUnlockThemeId();
         if (currentCanUnlockThemeId.Count > 0)
         {
             m_SceneBtnRedPoint.SetActive(true);
@@ -171,7 +172,7 @@ public class MainUI : BaseUI
             m_SceneBtnRedPoint.SetActive(false);
             m_BtnScene.gameObject.GetComponent<Image>().sprite = m_SceneBtnSprite[0];
         }
-        System.Collections.Generic.List<EPropType> currentCanUpdateProp = HESingleton<PropGenerator>.Instance.GetCurrentCanUpdateProp();
+        List<EPropType> currentCanUpdateProp = HESingleton<PropGenerator>.Instance.GetCurrentCanUpdateProp();
         if (currentCanUpdateProp.Count > 0)
         {
             m_GoodsBtnRedPoint.SetActive(true);
@@ -184,21 +185,19 @@ public class MainUI : BaseUI
         }
         // Starts the blinking loop that toggles m_Die every 0.5 to 0.6 s; HideUI cancels it.
         Invoke("RandShowDie", 0f);
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
     }
 
     private void RandShowDie()
     {
-        bool activeInHierarchy = m_Die.activeInHierarchy;
-        m_Die.SetActive(!activeInHierarchy);
-        float time = Random.Range(0.5f, 0.6f);
-        Invoke("RandShowDie", time);
+        m_Die.SetActive(!m_Die.activeInHierarchy);
+        Invoke("RandShowDie", Random.Range(0.5f, 0.6f));
     }
 
     public override void HideUI(params object[] param)
     {
         // Cancels every pending Invoke on this component, including the blink loop.
         CancelInvoke();
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

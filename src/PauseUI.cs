@@ -46,7 +46,7 @@ public class PauseUI : BaseUI
 
     public override void ShowUI(params object[] param)
     {
-        base.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         ShowUIAnimation();
     }
 
@@ -64,6 +64,6 @@ public class PauseUI : BaseUI
 
     public override void HideUI(params object[] param)
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }
