@@ -74,12 +74,12 @@ public class MosquitoController : MonoBehaviour
 		// The mosquito counts as hit when it lies almost on the line between a hand's top and
 		// bottom points. Seen from the mosquito, those two points are then at least 140 degrees
 		// apart.
-		Vector2 handPoint = m_Transform.position;
+		Vector2 mosquitoPoint = m_Transform.position;
 		//左手作碰撞检查
 		Vector2 leftHandTopPoint = m_LeftHandTopPoint.position;
-		Vector2 leftHandTopVector = leftHandTopPoint - handPoint;
+		Vector2 leftHandTopVector = leftHandTopPoint - mosquitoPoint;
 		Vector2 leftHandBottomPoint = m_LeftHandBottomPoint.position;
-		Vector2 leftHandBottomVector = leftHandBottomPoint - handPoint;
+		Vector2 leftHandBottomVector = leftHandBottomPoint - mosquitoPoint;
 		float leftAngle = Vector2.Angle (leftHandTopVector, leftHandBottomVector);
 		if (leftAngle >= 140 && leftAngle <= 220) 
 		{
@@ -89,10 +89,10 @@ public class MosquitoController : MonoBehaviour
 		
 		//右手作碰撞检查
 		Vector2 rightHandTopPoint = m_RightHandTopPoint.position;
-		Vector2 rightHandTopVector = rightHandTopPoint - handPoint;
+		Vector2 rightHandTopVector = rightHandTopPoint - mosquitoPoint;
 		
 		Vector2 rightHandBottomPoint = m_RightHandBottomPoint.position;
-		Vector2 rightHandBottomVector = rightHandBottomPoint - handPoint;
+		Vector2 rightHandBottomVector = rightHandBottomPoint - mosquitoPoint;
 		float rightAngle = Vector2.Angle (rightHandTopVector, rightHandBottomVector);
 		if (rightAngle >= 140 && rightAngle <= 220) 
 		{

@@ -99,12 +99,12 @@ public class PropController : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 handPoint = m_Transform.position;
+		Vector2 propPoint = m_Transform.position;
 		//左手作碰撞检查
 		Vector2 leftHandTopPoint = m_LeftHandTopPoint.position;
-		Vector2 leftHandTopVector = leftHandTopPoint - handPoint;
+		Vector2 leftHandTopVector = leftHandTopPoint - propPoint;
 		Vector2 leftHandBottomPoint = m_LeftHandBottomPoint.position;
-		Vector2 leftHandBottomVector = leftHandBottomPoint - handPoint;
+		Vector2 leftHandBottomVector = leftHandBottomPoint - propPoint;
 		float leftAngle = Vector2.Angle (leftHandTopVector, leftHandBottomVector);
 		if (leftAngle >= 140 && leftAngle <= 220) 
 		{
@@ -114,10 +114,10 @@ public class PropController : MonoBehaviour
 
 		//右手作碰撞检查
 		Vector2 rightHandTopPoint = m_RightHandTopPoint.position;
-		Vector2 rightHandTopVector = rightHandTopPoint - handPoint;
+		Vector2 rightHandTopVector = rightHandTopPoint - propPoint;
 
 		Vector2 rightHandBottomPoint = m_RightHandBottomPoint.position;
-		Vector2 rightHandBottomVector = rightHandBottomPoint - handPoint;
+		Vector2 rightHandBottomVector = rightHandBottomPoint - propPoint;
 		float rightAngle = Vector2.Angle (rightHandTopVector, rightHandBottomVector);
 		if (rightAngle >= 140 && rightAngle <= 220) 
 		{

@@ -39,7 +39,7 @@ public class PropGenerator : HESingleton<PropGenerator>
 
     bool m_FirstGenerate;
 
-    bool m_DontHistoryFirstGenerateProp;
+    bool m_GeneratedPropAlready;
 
     void Awake()
     {
@@ -60,7 +60,7 @@ public class PropGenerator : HESingleton<PropGenerator>
     {
         // Loads the persisted flag once, so the first-prop tutorial is shown at most once across
         // sessions.
-        m_DontHistoryFirstGenerateProp = LocalDataManager.Instance.GeneratedProp();
+        m_GeneratedPropAlready = LocalDataManager.Instance.GeneratedProp();
     }
 
     /// <summary>
@@ -140,10 +140,10 @@ public class PropGenerator : HESingleton<PropGenerator>
 
         // The tutorial opens over the current UI and is marked done both in memory and in local
         // data.
-        if (!m_DontHistoryFirstGenerateProp)
+        if (!m_GeneratedPropAlready)
         {
             HESingleton<UIManager>.Instance.ShowUIWithNoHideCurrent(EUIType.TUTORIAL_UI, EToturialType.FIRST_APPEAR_PROP);
-            m_DontHistoryFirstGenerateProp = true;
+            m_GeneratedPropAlready = true;
             LocalDataManager.Instance.SetGeneratedProp(true);
         }
     }

@@ -165,13 +165,13 @@ public class SceneUI : BaseUI
         foreach (var sceneConfig in sceneConfigs.Values)
         {
             int sceneId = sceneConfig.SceneId;
-            var selected = LocalDataManager.Instance.IsSceneryUnlock(sceneId);
+            var unlocked = LocalDataManager.Instance.IsSceneryUnlock(sceneId);
 
             var sceneItem = Instantiate(m_SceneItem);
             sceneItem.name = "Scene_" + sceneId;
 
             var themeModel = sceneItem.GetComponent<ThemeModel>();
-            themeModel.Init(sceneId, !selected);
+            themeModel.Init(sceneId, !unlocked);
 
             var rect = sceneItem.GetComponent<RectTransform>();
             rect.sizeDelta = new Vector2(parentWidth, 0);
@@ -181,7 +181,7 @@ public class SceneUI : BaseUI
 
             sceneItem.transform.Find("Window").Find("Theme").gameObject.GetComponent<Image>().sprite = sceneConfig.TapeImg;
 
-            m_SceneLockInfo.Add(sceneId, selected);
+            m_SceneLockInfo.Add(sceneId, unlocked);
         }
     }
 

@@ -89,8 +89,8 @@ public class SoundManager : HESingleton<SoundManager>
     public void MosquitoDead()
     {
         int count = m_MosquitoDead.Count;
-        AudioClip source = m_MosquitoDead[Random.Range(0, count)];
-        PlaySoundEffect(source);
+        AudioClip clip = m_MosquitoDead[Random.Range(0, count)];
+        PlaySoundEffect(clip);
     }
 
     public void EnterFever()
@@ -158,7 +158,7 @@ public class SoundManager : HESingleton<SoundManager>
     /// Reuses the first idle source and adds one only when all are busy, so several effects can
     /// overlap. The pool grows to the peak number of simultaneous sounds and is never shrunk.
     /// </summary>
-    public void PlaySoundEffect(AudioClip source)
+    public void PlaySoundEffect(AudioClip clip)
     {
         AudioSource audioSource = null;
         foreach(AudioSource element in m_AudioSourceList)
@@ -176,7 +176,7 @@ public class SoundManager : HESingleton<SoundManager>
             m_AudioSourceList.Add(audioSource);
         }
 
-        audioSource.clip = source;
+        audioSource.clip = clip;
         audioSource.Play();
     }
 
