@@ -116,13 +116,11 @@ public class MosquitoGenerator : HESingleton<MosquitoGenerator>
 		//Zen模式下没有体力颜色，也不用生成特殊的体力蚊子
 		if(GameContext.gameMode != EGameMode.MODE_ZEN && m_GenerateCount % 5 == 0)
 		{
-			var temp = RandomHelper.RandMosquito(m_MosquitoList, 1);
-			fm = temp[0];
+			fm = RandomHelper.RandMosquito(m_MosquitoList, 1)[0];
 		}
 		else
 		{
-			var temp2 = RandomHelper.RandMosquito(m_DefaultMosquito, 1);
-			fm = temp2[0];
+			fm = RandomHelper.RandMosquito(m_DefaultMosquito, 1)[0];
 		}
 
 		GameObject go = GameObject.Instantiate<GameObject>(fm.gameObject);

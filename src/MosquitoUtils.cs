@@ -7,8 +7,8 @@ public class MosquitoUtils
 {
 	public static bool GameObjectOutScreen(Transform obj){
 		
-		float height = (float)Camera.main.rect.height;
-		float width = (float)Camera.main.rect.width;
+		float height = Camera.main.rect.height;
+		float width = Camera.main.rect.width;
 		
 		Vector2 pos = Camera.main.WorldToViewportPoint(obj.position);
 		return (pos.x < -0.02f || pos.x > width + 0.02f || pos.y < -0.02f || pos.y > height + 0.02f);
@@ -16,8 +16,8 @@ public class MosquitoUtils
 
 	public static bool GameObjectInScreen(Transform obj){
 		
-		float height = (float)Camera.main.rect.height;
-		float width = (float)Camera.main.rect.width;
+		float height = Camera.main.rect.height;
+		float width = Camera.main.rect.width;
 		
 		Vector2 pos = Camera.main.WorldToViewportPoint(obj.position);
 		return (pos.x > 0 && pos.x < width && pos.y > 0 && pos.y < height);

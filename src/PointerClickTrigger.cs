@@ -4,12 +4,12 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Forwards pointer clicks to a serialized event, used to play the click sound on the sound toggle.
 /// </summary>
-public class PointerClickTrigger : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
+public class PointerClickTrigger : MonoBehaviour, IPointerClickHandler
 {
     public EventTrigger.TriggerEvent onPointerClick;
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        onPointerClick.Invoke(eventData as BaseEventData);
+        onPointerClick.Invoke(eventData);
     }
 }

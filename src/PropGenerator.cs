@@ -119,8 +119,8 @@ public class PropGenerator : HESingleton<PropGenerator>
 
         // Props land in the 10%..80% band of each screen axis. For example, 1080 px wide gives x
         // between 108 and 864.
-        Vector2 minPoint = new Vector2((float)(screenWidth * 0.1f), (float)(screenHeight * 0.1f));
-        Vector2 maxPoint = new Vector2((float)(screenWidth * 0.8f), (float)(screenHeight * 0.8f));
+        Vector2 minPoint = new Vector2(screenWidth * 0.1f, screenHeight * 0.1f);
+        Vector2 maxPoint = new Vector2(screenWidth * 0.8f, screenHeight * 0.8f);
 
         float posX = Random.Range(minPoint.x, maxPoint.x);
         float posY = Random.Range(minPoint.y, maxPoint.y);
@@ -280,8 +280,7 @@ public class PropGenerator : HESingleton<PropGenerator>
             canGenPropList.Add(bombPropConfig);
         }
 
-        var temp = RandomHelper.GetRandomList(canGenPropList, 1);
-        return temp[0].Prefab;
+        return RandomHelper.GetRandomList(canGenPropList, 1)[0].Prefab;
     }
 
     /// <summary>

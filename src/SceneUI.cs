@@ -65,8 +65,8 @@ public class SceneUI : BaseUI
 
     public void SetSelectedSceneId(int sceneId)
     {
-        m_BtnLeft.interactable = sceneId != 1 ? true : false;
-        m_BtnRight.interactable = sceneId != 6 ? true : false;
+        m_BtnLeft.interactable = sceneId != 1;
+        m_BtnRight.interactable = sceneId != 6;
 
         if (!SceneUnlocked(sceneId) || m_SelectedSceneId == sceneId)
         {

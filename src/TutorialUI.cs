@@ -49,7 +49,7 @@ public class TutorialUI : BaseUI
 
     public override void ShowUI(params object[] param)
     {
-        m_ToturialType = (EToturialType)(int)param[0];
+        m_ToturialType = (EToturialType)param[0];
         GameObject go = null;
         switch (m_ToturialType)
         {

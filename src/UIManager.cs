@@ -51,7 +51,7 @@ public class UIManager : HESingleton<UIManager>
     private EUIType m_WaitOpenUI = EUIType.UNKNOWN_UI;
     private EUIType m_PrevUI = EUIType.UNKNOWN_UI;
 
-    private System.Collections.Stack m_UIHistory = new System.Collections.Stack();
+    private Stack m_UIHistory = new Stack();
 
     void Start()
     {
@@ -186,7 +186,7 @@ public class UIManager : HESingleton<UIManager>
                 return;
             }
 
-            m_WaitOpenUI = (EUIType)((int)m_UIHistory.Pop());
+            m_WaitOpenUI = (EUIType)m_UIHistory.Pop();
             if (GetUIScriptByType(m_WaitOpenUI).CanShowOutGame)
             {
                 break;
