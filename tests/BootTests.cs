@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 3: boot to the main menu, sound, achievements, frame animation.
+/// Boot to the main menu, sound, achievements, frame animation.
 /// </summary>
 public class BootTests
 {

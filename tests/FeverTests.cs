@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5: fever, the spray and the way back to play.
+/// Fever, the spray and the way back to play.
 /// </summary>
 public class FeverTests
 {

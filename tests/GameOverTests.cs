@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// Issue 5: revive, the game-over screen, the free gift and the video reward.
+/// Revive, the game-over screen, the free gift and the video reward.
 /// </summary>
 public class GameOverTests
 {

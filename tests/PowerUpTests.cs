@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: power-ups and the scoring rules they change.
+/// Power-ups and the scoring rules they change.
 /// </summary>
 public class PowerUpTests
 {

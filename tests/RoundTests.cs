@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4: a challenge round and a Zen round, claps, energy, power-ups, pause, tutorials.
+/// A challenge round and a Zen round, claps, energy, power-ups, pause, tutorials.
 /// </summary>
 public class RoundTests
 {

@@ -9,7 +9,7 @@ using UnityEngine.iOS;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the promotion, local notifications, languages, the back key and slow motion.
+/// The promotion, local notifications, languages, the back key and slow motion.
 /// </summary>
 public class ServiceTests
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 6: the power-up shop, the recharge screen and the themes screen.
+/// The power-up shop, the recharge screen and the themes screen.
 /// </summary>
 public class ShopTests
 {
