@@ -17,7 +17,7 @@ public class HEADPromotion : HESingleton<HEADPromotion>
 	}
 
 	// load remote config 
-	private System.Collections.IEnumerator LoadRemoteConfig()
+	private IEnumerator LoadRemoteConfig()
 	{
 		string lan = "en-US";
 		
@@ -84,7 +84,7 @@ public class HEADPromotion : HESingleton<HEADPromotion>
 		}
 	}
 	
-	private System.Collections.IEnumerator LoadRemoteImage(string imageUrl , string bundleId , string linkUrl , string filePath)
+	private IEnumerator LoadRemoteImage(string imageUrl , string bundleId , string linkUrl , string filePath)
 	{
 		Debug.Log("LoadRemoteImage--->begin download");
 		var w = new WWW (imageUrl);
